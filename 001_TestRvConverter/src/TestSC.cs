@@ -8,7 +8,7 @@ namespace TestRvConverter;
 // ReSharper disable once IdentifierTypo
 public static class TestSC
 {
-    private const string AssemblyName = "RvConverterDll.dll";
+    private const string AssemblyName = "RvConverterDLL.dll";
     private const CallingConvention TargetCallingConvention = CallingConvention.StdCall;
     private const CharSet TargetCharSet = CharSet.Ansi;
 

@@ -1309,7 +1309,7 @@ namespace TestRvConverter
 
 		
 		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-		static extern void DLL_AssignCallBackFunc([MarshalAs(UnmanagedType.FunctionPtr)] TOnRunningProgress pCallBackFunc);
+		static extern void DLL_AssignCallBackFunc([MarshalAs(UnmanagedType.FunctionPtr)] OnRunningProgressHandler pCallBackFunc);
 		
 		/// <summary>
 		/// The delegate is turned into a native function pointer only for the duration of this
@@ -1318,7 +1318,7 @@ namespace TestRvConverter
 		/// for as long as the library may call it. Otherwise the garbage collector can reclaim the
 		/// delegate while the library still holds its address.
 		/// </summary>
-		public static void CS_DLL_AssignCallBackFunc([MarshalAs(UnmanagedType.FunctionPtr)] TOnRunningProgress pCallBackFunc)
+		public static void CS_DLL_AssignCallBackFunc([MarshalAs(UnmanagedType.FunctionPtr)] OnRunningProgressHandler pCallBackFunc)
 		{
 			DLL_AssignCallBackFunc(pCallBackFunc);
 		}

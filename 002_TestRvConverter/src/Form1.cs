@@ -4,7 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using TOnRunningProgress = TestRvConverter.ClsRvConverter.TOnRunningProgress;
+using TOnRunningProgress = TestRvConverter.OnRunningProgressHandler;
 using System.IO;
 
 namespace TestRvConverter
