@@ -405,6 +405,7 @@ static int step_lists(const void *pPath, void *steps, void *layers, int kind, co
     char *path = arg(pPath);
     Job j;
     int rc = rcFail;
+    put_lists(&(Job){ 0 }, NULL, 0, steps, layers, max);
     if (job_open(path, &j))
     {
         char *mark = calloc(j.nsteps + 1, 1), *under = calloc(j.nsteps + 1, 1);
@@ -470,6 +471,7 @@ int DLL_GetOdbStepLayersA(const void *pPath, void *steps, void *layers, int topO
     char *top = arg(pTop), *path = arg(pPath);
     Job j;
     int rc = rcFail;
+    put_lists(&(Job){ 0 }, NULL, 0, steps, layers, cMaxList);
     if (job_open(path, &j))
     {
         char *mark = calloc(j.nsteps + 1, 1);
@@ -510,6 +512,7 @@ int DLL_GetOdb_RelatedDrillLayers(const void *pPath, const void *pAt, void *rela
     Job j;
     int rc = rcFail;
     int n = split(at, items, 256);
+    put_text(related, "", cMaxList);
     if (n > 0 && job_open(path, &j))
     {
         char *out = calloc(1, cMaxList);
