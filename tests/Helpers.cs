@@ -83,6 +83,14 @@ namespace TestRvConverter.Tests
             return (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
         }
 
+        /// <summary>Types a path into the box and clicks Get Steps/Lyrs.</summary>
+        public List<string> Open(string path, string dpi = "100")
+        {
+            Get<TextBox>("tbxImgDPI").Text = dpi;
+            Get<ComboBox>("cbOdbTgz").Text = path;
+            return Click("btnGetStepsLyrs_Click");
+        }
+
         public List<string> Items(string listControl)
         {
             var control = Get<Control>(listControl);
@@ -99,8 +107,10 @@ namespace TestRvConverter.Tests
             return Dialogs.Answer(() => method.Invoke(Form, new object[] { Form, EventArgs.Empty }), choose);
         }
 
+        /// <summary>The library keeps the window's progress callback; it is taken back first.</summary>
         public void Dispose()
         {
+            ClsRvConverter.CS_DLL_AssignCallBackFunc(null);
             Form.Dispose();
         }
     }
