@@ -1296,7 +1296,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 		
-		[DllImport("RvConverterDLL.dll", EntryPoint = "DLL_IsAuthoized", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("RvConverterDLL.dll", EntryPoint = "DLL_ClearCamData", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
 		static extern TReturnCode DLL_ClearCamData();
 		
 		public static bool ClearCamData()
