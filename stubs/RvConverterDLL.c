@@ -671,10 +671,11 @@ int DLL_GetOdbStepRepeatInfo(const void *pPath, const void *pStep, const void *p
     Job j;
     int rc = rcFail;
     FILE *f;
+    Feats fs = { 0 };
     if (parent_exists(out) && job_open(path, &j))
     {
         int s = step_index(&j, step);
-        if (s >= 0 && step_extents(pPath, pStep, NULL, minX, minY, maxX, maxY) == rcSuccess && (f = fopen(out, "w")))
+        if (s >= 0 && read_step_file(&j, j.steps[s].name, NULL, &fs) && extents(&fs, minX, minY, maxX, maxY) && (f = fopen(out, "w")))
         {
             Block *b;
             snprintf(p, sizeof p, "%s/steps/%s/stephdr", j.dir, j.steps[s].name);
@@ -689,6 +690,7 @@ int DLL_GetOdbStepRepeatInfo(const void *pPath, const void *pStep, const void *p
         }
         job_free(&j);
     }
+    free(fs.f);
     free(out);
     free(step);
     free(path);
