@@ -757,6 +757,20 @@ static void img_fill(Img *im, unsigned rgb)
             px_set(im, x, y, rgb);
 }
 
+static void hand_out(Img *im, unsigned char **p, int *stride, int *w, int *h)
+{
+    *p = im->p;
+    *stride = im->stride;
+    *w = im->w;
+    *h = im->h;
+}
+
+/* The image size in whole MiB, rounded up. */
+static int whole_mb(const Img *im)
+{
+    return (int)(((size_t)im->stride * im->h + (1 << 20) - 1) >> 20);
+}
+
 /* An image over an area in mm at a resolution in DPI, optionally mirrored left-right. */
 typedef struct { Img im; double minX, maxY, ppmm; int mirror; } Raster;
 
@@ -1065,11 +1079,8 @@ static int memory_entry(const void *pPath, const void *pStep, const void *pLyr, 
         progress(0, 0, "Render image", step);
         if (render_step(&j, step, items, n, reality, side, minX, minY, maxX, maxY, dpi, bpp, &im) && (!*save || write_bmp(save, &im)))
         {
-            *p = im.p;
-            *stride = im.stride;
-            *w = im.w;
-            *h = im.h;
-            *mb = (int)(((size_t)im.stride * im.h + (1 << 20) - 1) >> 20);
+            hand_out(&im, p, stride, w, h);
+            *mb = whole_mb(&im);
             rc = rcSuccess;
         }
         else
@@ -1169,14 +1180,6 @@ int DLL_Image_FlipY(unsigned char *p, int stride, int w, int h, unsigned char bp
     return rcSuccess;
 }
 
-static void hand_out(Img *im, unsigned char **p, int *stride, int *w, int *h)
-{
-    *p = im->p;
-    *stride = im->stride;
-    *w = im->w;
-    *h = im->h;
-}
-
 /* Clockwise by any angle, nearest pixel, into a new buffer sized to fit. */
 int DLL_Image_Rotate(unsigned char *p, int stride, int w, int h, unsigned char bpp, double deg,
                      unsigned char **rp, int *rstride, int *rw, int *rh)
@@ -1238,7 +1241,7 @@ int DLL_LoadImageInMemory(const void *pName, unsigned char **p, int *mb, int *st
         return rcFail;
     hand_out(&im, p, stride, w, h);
     *bpp = im.bpp;
-    *mb = (int)(((size_t)im.stride * im.h + (1 << 20) - 1) >> 20);
+    *mb = whole_mb(&im);
     return rcSuccess;
 }
 
@@ -1513,7 +1516,7 @@ int DLL_RenderImageInMemory_CAD(const void *name, double minX, double minY, doub
     if (ok)
     {
         hand_out(&im, p, stride, w, h);
-        *mb = (int)(((size_t)im.stride * im.h + (1 << 20) - 1) >> 20);
+        *mb = whole_mb(&im);
     }
     else
         free(im.p);
