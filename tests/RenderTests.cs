@@ -235,6 +235,33 @@ namespace TestRvConverter.Tests
                 Assert.Equal("log line", window.Get<Label>("slLogInfo1").Text);
             }
         }
+
+        [Fact]
+        public void Texts_from_a_worker_thread_are_shown_as_they_were_during_the_call()
+        {
+            using (var window = new Window())
+            {
+                var handle = window.Form.Handle;
+                var progress = window.Get<OnRunningProgressHandler>("FCallBackRunPrg");
+                IntPtr main = Marshal.StringToHGlobalUni("main"), sub = Marshal.StringToHGlobalUni("sub"), log = Marshal.StringToHGlobalUni("log");
+                var worker = new System.Threading.Thread(() =>
+                {
+                    byte mainPercent = 40, childPercent = 60;
+                    progress(ref mainPercent, ref childPercent, main, sub);
+                    window.Form.FormOnLogInfo(log);
+                    // The library reuses its text buffers once the call has returned.
+                    foreach (var text in new[] { main, sub, log })
+                        Marshal.Copy("xyz".ToCharArray(), 0, text, 3);
+                });
+                worker.Start();
+                worker.Join();
+                Application.DoEvents();
+                Assert.Equal(new[] { "main", "sub", "log" }, new[] { "label1", "label2", "slLogInfo1" }.Select(l => window.Get<Label>(l).Text));
+                Assert.Equal(40, window.Get<ProgressBar>("progressBar1").Value);
+                foreach (var text in new[] { main, sub, log })
+                    Marshal.FreeHGlobal(text);
+            }
+        }
     }
 
     public class RenderLibraryTests

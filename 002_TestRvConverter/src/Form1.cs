@@ -41,18 +41,21 @@ namespace TestRvConverter
         }
         /// <summary>
         /// Native progress callback. The ref bytes are copied to locals first because C# lambdas
-        /// cannot capture ref parameters.
+        /// cannot capture ref parameters, and the texts are read before the callback returns
+        /// because the library may free or reuse their memory after that.
         /// </summary>
         void RV_OnProgress(ref byte aMainPercent, ref byte aChildPercent, IntPtr sMainTask, IntPtr sSubTask)
         {
             int iMain = (int)aMainPercent;
             int iSub = (int)aChildPercent;
+            string sMain = Marshal.PtrToStringUni(sMainTask);
+            string sSub = Marshal.PtrToStringUni(sSubTask);
 
             UpdateUI(() => {
                 try
                 {
-                    label1.Text = Marshal.PtrToStringUni(sMainTask);
-                    label2.Text = Marshal.PtrToStringUni(sSubTask);
+                    label1.Text = sMain;
+                    label2.Text = sSub;
                     // ProgressBar.Value throws ArgumentOutOfRangeException above Maximum, so the
                     // percentage is clamped.
                     progressBar1.Value = Math.Min(iMain, progressBar1.Maximum);
@@ -66,10 +69,10 @@ namespace TestRvConverter
 
         public void FormOnLogInfo(IntPtr sLogInfo)
         {
+            string st = Marshal.PtrToStringUni(sLogInfo);
             UpdateUI(() => {
                 try
                 {
-                    string st = Marshal.PtrToStringUni(sLogInfo);
                     slLogInfo1.Text = st;
                 }
                 finally
