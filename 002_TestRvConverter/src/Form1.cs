@@ -417,7 +417,7 @@ namespace TestRvConverter
                         if (ckbxSave2Bmp.Checked)
                         {
                             string sDstBmpfn = tbRndBmpFn.Text;
-                            FDummyBmp.Save(sDstBmpfn);
+                            FDummyBmp.Save(sDstBmpfn, System.Drawing.Imaging.ImageFormat.Bmp);
                             System.Diagnostics.Process.Start("explorer.exe", Path.GetDirectoryName(sDstBmpfn));
                         }
                     }
@@ -486,14 +486,14 @@ namespace TestRvConverter
             byte[] buf = new byte[icopySize];
             IntPtr pSrc = pImgStart0;
             // Each row copies imgStrideBytes bytes. The source advances by the native stride and
-            // the destination by icopySize.
+            // the destination by the bitmap's own stride.
             for (int i=0; i<imgHeight; i++)
             {
                 Marshal.Copy(pSrc, buf, 0, imgStrideBytes);
                 Marshal.Copy(buf, 0, ptrData, imgStrideBytes);
 
                 pSrc += imgStrideBytes;
-                ptrData += icopySize;
+                ptrData += bmpData.Stride;
 
             }
 
@@ -509,6 +509,7 @@ namespace TestRvConverter
             SolidBrush solidBrush = new SolidBrush(Color.GreenYellow);
             Rectangle rect = new Rectangle(0, 0, pbxWidth - 1, pbxHeight - 1);
             g.FillRectangle(solidBrush, rect);
+            solidBrush.Dispose();
 
             int presv_pxl = 5;
             if (ckbxStrechDraw.Checked)
