@@ -101,8 +101,10 @@ namespace TestRvConverter
 
             IntPtr AtLayer = Marshal.StringToHGlobalAnsi(sAtLayer); //at outer
             // 2048 bytes for the DLL to write a null-terminated ANSI list of comma-separated names
-            // into. The terminator counts against the 2048.
+            // into. The terminator counts against the 2048. It starts as an empty string, like every
+            // output buffer here, so one that the DLL leaves unwritten on failure reads as empty.
             IntPtr RelatedDrillLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(RelatedDrillLayers, 0);
 
             TReturnCode r = DLL_GetOdb_RelatedDrillLayers(pOdbDirOrTgzFileName, AtLayer, RelatedDrillLayers);
             if (r == TReturnCode.rcSuccess)
@@ -165,6 +167,8 @@ namespace TestRvConverter
             // included, has to fit.
             IntPtr pSteps = Marshal.AllocHGlobal(2048);
             IntPtr pLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(pSteps, 0);
+            Marshal.WriteByte(pLayers, 0);
 
             TReturnCode r = DLL_GetOdbStepLayers(pOdbDirOrTgzFileName, pSteps, pLayers);
             if (r == TReturnCode.rcSuccess)
@@ -230,6 +234,8 @@ namespace TestRvConverter
 
             IntPtr pSteps = Marshal.AllocHGlobal(2048);
             IntPtr pLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(pSteps, 0);
+            Marshal.WriteByte(pLayers, 0);
             IntPtr pAtTopStepName = Marshal.StringToHGlobalAnsi(atTopStepName); //at outer
 
             // blGetTopStepAndInheritedChildStepsOnly goes over as a 4-byte BOOL.
@@ -281,6 +287,8 @@ namespace TestRvConverter
 
             IntPtr pSteps = Marshal.AllocHGlobal(2048);
             IntPtr pLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(pSteps, 0);
+            Marshal.WriteByte(pLayers, 0);
 
             TReturnCode r = DLL_GetOdbTopStepsLayers(pOdbDirOrTgzFileName, pSteps, pLayers);
             if (r == TReturnCode.rcSuccess)
@@ -333,6 +341,8 @@ namespace TestRvConverter
 
             IntPtr pSteps = Marshal.AllocHGlobal(2048);
             IntPtr pLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(pSteps, 0);
+            Marshal.WriteByte(pLayers, 0);
             IntPtr pAtTopStepName = Marshal.StringToHGlobalAnsi(atTopStepName); //at outer
 
             TReturnCode r = DLL_GetOdbBottomStepsLayers(pOdbDirOrTgzFileName, pSteps, pLayers, pAtTopStepName);
@@ -383,6 +393,8 @@ namespace TestRvConverter
 
             IntPtr pSteps = Marshal.AllocHGlobal(2048);
             IntPtr pLayers = Marshal.AllocHGlobal(2048); //at outer
+            Marshal.WriteByte(pSteps, 0);
+            Marshal.WriteByte(pLayers, 0);
 
             TReturnCode r = DLL_GetOdbIndependentStepsLayers(pOdbDirOrTgzFileName, pSteps, pLayers);
             if (r == TReturnCode.rcSuccess)
@@ -466,6 +478,7 @@ namespace TestRvConverter
             IntPtr pTgzFileName = Marshal.StringToHGlobalAnsi(sTgzFileName);
             IntPtr pUnZipFolder = Marshal.StringToHGlobalAnsi(sUnZipFolder);
             IntPtr pReturnOdbFolder = Marshal.AllocHGlobal(2048);
+            Marshal.WriteByte(pReturnOdbFolder, 0);
             var returnCode = DLL_UnZipTgzFile(pTgzFileName, pUnZipFolder, pReturnOdbFolder);
             MessageBox.Show(sReturnCode.Str(returnCode));
             // The text is copied into a managed string before the buffer is freed below. Swapping

@@ -17,7 +17,8 @@ namespace TestRvConverter
         /// This is the size in bytes of every output string buffer the library fills: 8 * 1024 =
         /// 8192 bytes, which holds at most 8191 ANSI characters plus the terminating zero. The
         /// length is never passed to the library, so any list it writes back has to fit in that
-        /// space.
+        /// space. Each buffer starts as an empty string, so one that the library leaves unwritten,
+        /// as on a failed call, reads as empty.
         /// </summary>
         private const int cMaxAllocateStringSize = 8 * 1024;
         static readonly IntPtr nil  = IntPtr.Zero;
@@ -101,6 +102,7 @@ namespace TestRvConverter
 			IntPtr aOdbDirOrTgzFileNam = Marshal.StringToHGlobalUni(cWideChar + sOdbDirOrTgzFileNam);
 			IntPtr aAtLayer = Marshal.StringToHGlobalUni(cWideChar + sAtLayer);
 			IntPtr aRelatedDrillLayers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(aRelatedDrillLayers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdb_RelatedDrillLayers(aOdbDirOrTgzFileNam, aAtLayer, aRelatedDrillLayers);
@@ -147,6 +149,8 @@ namespace TestRvConverter
 			IntPtr aOdbDirOrTgzFileNam = Marshal.StringToHGlobalUni(cWideChar + sOdbDirOrTgzFileNam);
 			IntPtr steps = Marshal.AllocHGlobal(cMaxAllocateStringSize);
 			IntPtr layers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(steps, 0);
+			Marshal.WriteByte(layers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdbStepLayers(aOdbDirOrTgzFileNam, steps, layers);
@@ -200,6 +204,8 @@ namespace TestRvConverter
 			IntPtr atTopStepNameBuf     = Marshal.StringToHGlobalUni(cWideChar + atTopStepName);
 			IntPtr steps  = Marshal.AllocHGlobal(cMaxAllocateStringSize);
 			IntPtr layers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(steps, 0);
+			Marshal.WriteByte(layers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdbStepLayersA(aOdbDirOrTgzFileName, steps, layers, blGetTopStepAndInheritedChildStepsOnly, atTopStepNameBuf);
@@ -240,6 +246,8 @@ namespace TestRvConverter
 			IntPtr aOdbDirOrTgzFileNam = Marshal.StringToHGlobalUni(cWideChar + sOdbDirOrTgzFileNam);
 			IntPtr steps = Marshal.AllocHGlobal(cMaxAllocateStringSize);
 			IntPtr layers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(steps, 0);
+			Marshal.WriteByte(layers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdbTopStepsLayers(aOdbDirOrTgzFileNam, steps, layers);
@@ -284,6 +292,8 @@ namespace TestRvConverter
 			IntPtr atTopStepNameBuf     = Marshal.StringToHGlobalUni(cWideChar + atTopStepName);
 			IntPtr steps  = Marshal.AllocHGlobal(cMaxAllocateStringSize);
 			IntPtr layers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(steps, 0);
+			Marshal.WriteByte(layers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdbBottomStepsLayers(aOdbDirOrTgzFileName, steps, layers, atTopStepNameBuf);
@@ -324,6 +334,8 @@ namespace TestRvConverter
 			IntPtr aOdbDirOrTgzFileNam = Marshal.StringToHGlobalUni(cWideChar + sOdbDirOrTgzFileNam);
 			IntPtr steps = Marshal.AllocHGlobal(cMaxAllocateStringSize);
 			IntPtr layers = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(steps, 0);
+			Marshal.WriteByte(layers, 0);
 			TReturnCode rc;
 
 			rc = DLL_GetOdbIndependentStepsLayers(aOdbDirOrTgzFileNam, steps, layers);
@@ -388,6 +400,7 @@ namespace TestRvConverter
 			IntPtr aTgzFileName     = Marshal.StringToHGlobalUni(cWideChar + sTgzFileName);
 			IntPtr aUnzipFolder     = Marshal.StringToHGlobalUni(cWideChar + sUnZipFolder);
 			IntPtr aReturnOdbFolder = Marshal.AllocHGlobal(cMaxAllocateStringSize);
+			Marshal.WriteByte(aReturnOdbFolder, 0);
 
 			TReturnCode rc;
 
