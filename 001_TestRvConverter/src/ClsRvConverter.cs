@@ -1213,7 +1213,7 @@ namespace TestRvConverter
         }
 
         //'清除解析影像DATA
-        [DllImport(AssemblyName, EntryPoint = "DLL_IsAuthoized", CharSet = TargetCharSet,
+        [DllImport(AssemblyName, EntryPoint = "DLL_ClearCamData", CharSet = TargetCharSet,
             CallingConvention = TargetCallingConvention)]
         static extern TReturnCode DLL_ClearCamData();
         public static bool ClearCamData()
