@@ -28,7 +28,16 @@ public static class TestSC
         var layers = Marshal.AllocHGlobal(2048);
 
         var rtn = 0;
-        rtn = DLL_Test0(fileName1, steps, layers);
+        try
+        {
+            rtn = DLL_Test0(fileName1, steps, layers);
+        }
+        finally
+        {
+            Marshal.FreeHGlobal(fileName1);
+            Marshal.FreeHGlobal(steps);
+            Marshal.FreeHGlobal(layers);
+        }
 
         // Only 1 counts as success; any other code shows ERROR but is still returned.
         if (rtn == 1)
