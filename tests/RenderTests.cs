@@ -241,6 +241,7 @@ namespace TestRvConverter.Tests
         {
             using (var window = new Window())
             {
+                // With its handle created, the window queues calls from other threads.
                 var handle = window.Form.Handle;
                 var progress = window.Get<OnRunningProgressHandler>("FCallBackRunPrg");
                 IntPtr main = Marshal.StringToHGlobalUni("main"), sub = Marshal.StringToHGlobalUni("sub"), log = Marshal.StringToHGlobalUni("log");
