@@ -46,8 +46,8 @@ namespace TestRvConverter
         /// </summary>
         void RV_OnProgress(ref byte aMainPercent, ref byte aChildPercent, IntPtr sMainTask, IntPtr sSubTask)
         {
-            int iMain = (int)aMainPercent;
-            int iSub = (int)aChildPercent;
+            int iMain = aMainPercent;
+            int iSub = aChildPercent;
             string sMain = Marshal.PtrToStringUni(sMainTask);
             string sSub = Marshal.PtrToStringUni(sSubTask);
 
@@ -93,11 +93,7 @@ namespace TestRvConverter
                     MessageBox.Show("File not exist.");
                     return;
                 }
-                StringBuilder sInput = new StringBuilder(2048);
-                StringBuilder sSteps = new StringBuilder(2048);
-                ClsRvConverter.OdbStepLayers sStepLyrs = new ClsRvConverter.OdbStepLayers("", "");
-
-                sStepLyrs = ClsRvConverter.GetOdbStepLayers(fileName);
+                ClsRvConverter.OdbStepLayers sStepLyrs = ClsRvConverter.GetOdbStepLayers(fileName);
                 listSteps.Items.Clear();
                 listSteps.Items.AddRange(sStepLyrs.Steps.ToArray());
                 ckbxLyrs.Items.Clear();
@@ -383,8 +379,7 @@ namespace TestRvConverter
 
             if (ckbxSaveSimRealityBmp.Checked)
             {
-                string sDstBmpfn = "";
-                sDstBmpfn = tbRndBmpFn.Text;
+                string sDstBmpfn = tbRndBmpFn.Text;
                 TVectSide sSide = TVectSide.vsComp;
                 if (rbComp.Checked)
                     sSide = TVectSide.vsComp;
@@ -452,7 +447,6 @@ namespace TestRvConverter
         {
             System.Drawing.Imaging.PixelFormat pxlFmt;
             int icopySize;
-            bool bOk=false;
             if (bmp != null)
                 bmp.Dispose();
             pxlFmt = System.Drawing.Imaging.PixelFormat.Format8bppIndexed;
@@ -482,7 +476,6 @@ namespace TestRvConverter
             Rectangle rect = new Rectangle(0, 0, bmp.Width, bmp.Height);
             System.Drawing.Imaging.BitmapData bmpData = bmp.LockBits(rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, bmp.PixelFormat);
             IntPtr ptrData = bmpData.Scan0;
-            int imgSizeB = imgStrideBytes * imgHeight;
             byte[] buf = new byte[icopySize];
             IntPtr pSrc = pImgStart0;
             // Each row copies imgStrideBytes bytes. The source advances by the native stride and
@@ -518,7 +511,7 @@ namespace TestRvConverter
                 // A 368-wide box gives iW 358, so a 1000x500 bitmap is drawn 358x179.
                 float iratio = (float)bmp.Height / (float)bmp.Width;
                 int iW = pbxWidth - presv_pxl * 2;
-                g.DrawImage(bmp, new Rectangle(presv_pxl, presv_pxl, iW, (int)Math.Round((double)(iW * iratio))),
+                g.DrawImage(bmp, new Rectangle(presv_pxl, presv_pxl, iW, (int)Math.Round(iW * iratio)),
                                                     rect = new Rectangle(0, 0, bmp.Width, bmp.Height), GraphicsUnit.Pixel);
             }
             else
