@@ -186,15 +186,15 @@ namespace TestRvConverter
             else
                 return;
 
-            double desMinX=0;
+            double dstpMinX = 0;
             double dstpMinY = 0;
             double dstpMaxX = 0;
             double dstpMaxY = 0;
             // The text boxes are written only on success; otherwise they keep their previous
             // extents.
-            if (ClsRvConverter.GetOdbStepMinMax(sPath, sStepSel, ref desMinX, ref dstpMinY, ref dstpMaxX, ref dstpMaxY))
+            if (ClsRvConverter.GetOdbStepMinMax(sPath, sStepSel, ref dstpMinX, ref dstpMinY, ref dstpMaxX, ref dstpMaxY))
             {
-                tbStpMinX.Text = desMinX.ToString();
+                tbStpMinX.Text = dstpMinX.ToString();
                 tbStpMinY.Text = dstpMinY.ToString();
                 tbStpMaxX.Text = dstpMaxX.ToString();
                 tbStpMaxY.Text = dstpMaxY.ToString();
@@ -397,11 +397,10 @@ namespace TestRvConverter
                 ref pImageStart0, ref iImgDataSize, ref iStride, ref iImgW, ref iImgH, uBitPxl, ""))
                 {
                     tbxMemStart0.Text = pImageStart0.ToString("X");
-                    // This is the total buffer size, not a per-pixel value. For example, stride
-                    // 1000 and height 500 give 500000.
-                    int iBytesPerPxl = iStride * iImgH;
+                    // The total buffer size: for example, stride 1000 and height 500 give 500000.
+                    int iImgSizeBytes = iStride * iImgH;
                     tbxImgStride.Text = iStride.ToString();
-                    tbxImgSize.Text = iBytesPerPxl.ToString();
+                    tbxImgSize.Text = iImgSizeBytes.ToString();
                     tbxImgW.Text = iImgW.ToString();
                     tbxImgH.Text = iImgH.ToString();
                     if (IntPtr2Bitmap(pImageStart0, iImgW, iImgH, iStride, uBitPxl, ref FDummyBmp))
@@ -521,7 +520,7 @@ namespace TestRvConverter
         /// <summary>
         /// Draws outside a Paint event, so the Graphics it creates is disposed here.
         /// </summary>
-        public void Draw_Bitmap2PixtureBox(Bitmap bmp, ref PictureBox pbx)
+        public void Draw_Bitmap2PictureBox(Bitmap bmp, ref PictureBox pbx)
         {
             if (bmp == null || bmp.Width <= 0) return;
             if (pbx == null) return;

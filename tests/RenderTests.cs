@@ -202,7 +202,7 @@ namespace TestRvConverter.Tests
         }
 
         [Fact]
-        public void Draw_Bitmap2PixtureBox_paints_the_bitmap_on_the_box()
+        public void Draw_Bitmap2PictureBox_paints_the_bitmap_on_the_box()
         {
             using (var window = new Window())
             using (var red = new Bitmap(20, 20))
@@ -213,7 +213,7 @@ namespace TestRvConverter.Tests
                 Dialogs.Answer(() => window.Form.Show());
                 var box = window.Get<PictureBox>("pictureBox1");
                 Application.DoEvents();
-                window.Form.Draw_Bitmap2PixtureBox(red, ref box);
+                window.Form.Draw_Bitmap2PictureBox(red, ref box);
                 using (var screen = new Bitmap(box.Width, box.Height))
                 using (var copy = Graphics.FromImage(screen))
                 {
