@@ -22,7 +22,7 @@ public static class TestSC
     public static int Test1(string fileName)
     {
         // ANSI conversion matches the import's character set.
-        var fileName1 = Marshal.StringToHGlobalAnsi(fileName);
+        var pFileName = Marshal.StringToHGlobalAnsi(fileName);
         // The native routine must write at most 2048 bytes into each buffer.
         var steps = Marshal.AllocHGlobal(2048);
         var layers = Marshal.AllocHGlobal(2048);
@@ -30,17 +30,17 @@ public static class TestSC
         var rtn = 0;
         try
         {
-            rtn = DLL_Test0(fileName1, steps, layers);
+            rtn = DLL_Test0(pFileName, steps, layers);
         }
         finally
         {
-            Marshal.FreeHGlobal(fileName1);
+            Marshal.FreeHGlobal(pFileName);
             Marshal.FreeHGlobal(steps);
             Marshal.FreeHGlobal(layers);
         }
 
-        // Only 1 counts as success; any other code shows ERROR but is still returned.
-        if (rtn == 1)
+        // Only rcSuccess counts as success; any other code shows ERROR but is still returned.
+        if (rtn == (int)TReturnCode.rcSuccess)
             System.Windows.Forms.MessageBox.Show("Success");
         else
             System.Windows.Forms.MessageBox.Show("ERROR");
