@@ -30,7 +30,7 @@ namespace TestRvConverter
 		/// <summary>
 		/// A bool parameter in these imports marshals as a 4-byte Win32 BOOL by default.
 		/// </summary>
-		[DllImport("RvConverterDLL.dll", CharSet= CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet= TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_VectImportExport(IntPtr inputArgs, IntPtr outArgs, bool showForm);
         /// <summary>
         /// Runs a vector import/export described by two argument strings. The return code is always
@@ -40,7 +40,7 @@ namespace TestRvConverter
         public static bool VectorImportExport(string inputArgs, string outArgs, bool showForm = true)
         {
             // Every string handed to the library goes over as a UTF-16 buffer whose first
-            // character is cWideChar. This holds even where an import says CharSet.Ansi, because
+            // character is cWideChar. This holds even where an import sets TargetCharSet (Ansi), because
             // the parameters are IntPtr and that setting does not apply to them. Dropping the
             // prefix, or switching to StringToHGlobalAnsi, changes what the native side receives.
             IntPtr aInputArgs = Marshal.StringToHGlobalUni(cWideChar + inputArgs);
@@ -89,7 +89,7 @@ namespace TestRvConverter
             }
         }
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdb_RelatedDrillLayers(IntPtr sOdbDirOrTgzFileNam, IntPtr sAtLayer, IntPtr sRelatedDrillLayers);
 
 		
@@ -135,7 +135,7 @@ namespace TestRvConverter
 			return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbStepLayers(IntPtr sOdbDirOrTgzFileNam, IntPtr steps, IntPtr layers);
 
 		
@@ -189,7 +189,7 @@ namespace TestRvConverter
             return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbStepLayersA(IntPtr sOdbDirOrTgzFileName, IntPtr steps, IntPtr layers, bool blGetTopStepAndInheritedChildStepsOnly, IntPtr atTopStepName);
 
 		
@@ -237,7 +237,7 @@ namespace TestRvConverter
             return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention= CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention= TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbTopStepsLayers(IntPtr sOdbDirOrTgzFileNam, IntPtr steps, IntPtr layers);
 
 		
@@ -278,7 +278,7 @@ namespace TestRvConverter
             return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbBottomStepsLayers(IntPtr sOdbDirOrTgzFileName, IntPtr steps, IntPtr layers, IntPtr atTopStepName);
 
 		
@@ -325,7 +325,7 @@ namespace TestRvConverter
             return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbIndependentStepsLayers(IntPtr sOdbDirOrTgzFileNam, IntPtr steps, IntPtr layers);
 
 		
@@ -366,7 +366,7 @@ namespace TestRvConverter
             return retval;
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_CleanUnZipBuffer(IntPtr pUnzipFolder);
 
 		
@@ -385,7 +385,7 @@ namespace TestRvConverter
 
 		}
 
-        [DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_UnZipTgzFile(IntPtr sTgzFileName, IntPtr pUnzipFolder, IntPtr pReturnOdbFolder);
 
 		
@@ -415,7 +415,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbStepMinMax(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, 
 		                                               ref double stepMinX, ref double stepMinY, ref double stepMaxX, ref double stepMaxY, 
 		                                               TValueUnit valueUnit = TValueUnit.uMM, bool inStepProfileMinMax = true);
@@ -456,7 +456,7 @@ namespace TestRvConverter
 			
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbStepLayerMinMax(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sLayerName, 
 		                                               ref double stepMinX, ref double stepMinY, ref double stepMaxX, ref double stepMaxY,
 		                                               TValueUnit valueUnit = TValueUnit.uMM);
@@ -495,7 +495,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetOdbStepRepeatInfo(IntPtr sOdbDirOrTgzFileName, IntPtr sParentStepName, IntPtr sOutputStepRepeatInfoFileName, 
 		                                          ref double stepMinX, ref double stepMinY, ref double stepMaxX, ref double stepMaxY, 
 		                                          TValueUnit valueUnit = TValueUnit.uMM, bool blExportAllStepRepeatedProfiles = false);
@@ -539,7 +539,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_OutputImageFile(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sLyrName, 
 		                                            double stepMinX, double stepMinY, double stepMaxX, double stepMaxY, double outputDPI, 
 		                                            IntPtr sOutputFullFileName, ref int imagePixelWidth, ref int imagePixelHeight, byte outputBitPerPixel = 8, int threadCount = 1);
@@ -589,7 +589,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
         static extern TReturnCode DLL_OutputImageFileA(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sLyrName,
                                                             double outputCX_Mm, double outputCY_Mm, double outputWidth_Mm, double outputHeight_Mm, double outputResolution_MmPerPxl,
                                                             IntPtr sOutputFullFileName, ref int imagePixelWidth, ref int imagePixelHeight, byte outputBitPerPixel = 8, int threadCount = 1);
@@ -638,7 +638,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_OutputImageFile_SimulateReality(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sLyrName, 
 		                                            double stepMinX, double stepMinY, double stepMaxX, double stepMaxY, double outputDPI, 
 		                                            IntPtr sOutputFullFileName, ref int imagePixelWidth, ref int imagePixelHeight, byte outputBitPerPixel = 24);
@@ -683,7 +683,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aOutputFullFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_OutputImageFile_SimulateRealityA(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, TVectSide atSide,
 		                                                               double outputDPI, 
 		                                                               IntPtr sOutputFullFileName, ref int imagePixelWidth, ref int imagePixelHeight, byte outputBitPerPixel);
@@ -728,7 +728,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_RenderImageInMemory(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sOneLyrName,
 		                                            double stepMinX, double stepMinY, double stepMaxX, double stepMaxY, double outputDPI, 
 		                                            ref IntPtr pImageStart0, ref int  imageSizeTotalMB, ref int stride_BytesPerRow,
@@ -780,7 +780,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_RenderImageInMemory_SimulateRealityA(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, TVectSide atSide,
 		                                            double stepMinX, double stepMinY, double stepMaxX, double stepMaxY, double outputDPI, 
 		                                            ref IntPtr pImageStart0, ref int  imageSizeTotalMB, 
@@ -827,7 +827,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aSaveToBmpFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_Reverse(bool reverseRener);
 		
 		/// <summary>
@@ -853,7 +853,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_FlipX(IntPtr pImageStart0, int stride_BytesPerRow, int imagePixelWidth, int imagePixelHeight, 
 		                                       byte BitPerPixel);
 		
@@ -883,7 +883,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_FlipY(IntPtr pImageStart0, int stride_BytesPerRow, int imagePixelWidth, int imagePixelHeight, 
 		                                       byte BitPerPixel);
 		
@@ -910,7 +910,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_Rotate(IntPtr pImageStart0, int stride_BytesPerRow, int imagePixelWidth, int imagePixelHeight, 
 		                                       byte BitPerPixel, double rotateDegree, 
 		                                       ref IntPtr pRotImageStart0, ref int rotStride_BytesPerRow, ref int rotImagePixelWidth, ref int rotImagePixelHeight);
@@ -941,7 +941,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_Scale(IntPtr pImageStart0, int stride_BytesPerRow, int imagePixelWidth, int imagePixelHeight, 
 		                                       byte BitPerPixel, double scale, 
 		                                       ref IntPtr pScaleImageStart0, ref int scaleStride_BytesPerRow, ref int scaleImagePixelWidth, ref int scaleImagePixelHeight);
@@ -971,7 +971,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Image_Align4Bytes(IntPtr pImageStart0, int stride_BytesPerRow, int imagePixelWidth, int imagePixelHeight, 
 		                                       byte BitPerPixel,  
 		                                       ref IntPtr pAlignedImageStart0, ref int alignedImagePixelWidth, ref int alignedStride_BytesPerRow);
@@ -1003,7 +1003,7 @@ namespace TestRvConverter
 			}
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_LoadImageInMemory(IntPtr sImageFileName, 
                                                         ref IntPtr pImageStart0, ref int  imageSizeTotalMB, 
                                                         ref int stride_BytesPerRow, ref int imagePixelWidth, ref int imagePixelHeight,
@@ -1037,7 +1037,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aImageFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_SaveImageFromMemory(IntPtr sImageFileName, 
                                                           IntPtr pImageStart0, int   imageSizeTotalMB, 
                                                           int   stride_BytesPerRow, int   imagePixelWidth, int imagePixelHeight,
@@ -1072,7 +1072,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_OutputImageFile_CAD(IntPtr sCadFileName,
                                                             double stepMinX_Mm, double stepMinY_Mm, double stepMaxX_Mm, double stepMaxY_Mm, double outputDPI, 
                                                             IntPtr sOutputFullFileName, ref int imagePixelWidth, ref int imagePixelHeight, 
@@ -1117,7 +1117,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aOutputFullFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_RenderImageInMemory_CAD(IntPtr sCadFileName,
                                                             double stepMinX_Mm, double stepMinY_Mm, double stepMaxX_Mm, double stepMaxY_Mm, double outputDPI, 
                                                             ref IntPtr pImageStart0, ref int  imageSizeTotalMB, ref int stride_BytesPerRow, 
@@ -1164,7 +1164,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aSaveToBmpFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetCamFileMinMax(IntPtr sCamFileName, ref double aMinX_Mm, ref double aMinY_Mm, ref double aMaxX_Mm, ref double aMaxY_Mm, TValueUnit valueUnit = TValueUnit.uMM);
 		
 		/// <summary>
@@ -1181,7 +1181,7 @@ namespace TestRvConverter
 			Marshal.FreeHGlobal(aCamFileName);
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Convert_Resolution_MmPerPixel_To_DPI(double mmPerPxl, ref double DPI);
 		
 		/// <summary>
@@ -1198,7 +1198,7 @@ namespace TestRvConverter
 			return rc;
 
 		}
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Convert_Resolution_DPI_To_MmPerPixel(double DPI, ref double mmPerPxl);
 		
 		/// <summary>
@@ -1215,7 +1215,7 @@ namespace TestRvConverter
 			return rc;
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_FileConvert_Odb2CAD(IntPtr sOdbDirOrTgzFileName, IntPtr sStepName, IntPtr sLayerNames,
 		                                                                IntPtr sOutputCadFileName);
 		
@@ -1257,7 +1257,7 @@ namespace TestRvConverter
             return (rc == TReturnCode.rcSuccess);
 		}
 
-        [DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
         static extern TReturnCode DLL_FileConvert_CAD2CAD(IntPtr sInputCadFileName, IntPtr sOutputCadFileName);
 
         /// <summary>
@@ -1294,7 +1294,7 @@ namespace TestRvConverter
 		}
 
 		
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_IsAuthoized();
 		
 		/// <summary>
@@ -1309,7 +1309,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 		
-		[DllImport("RvConverterDLL.dll", EntryPoint = "DLL_ClearCamData", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, EntryPoint = "DLL_ClearCamData", CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_ClearCamData();
 		
 		public static bool ClearCamData()
@@ -1321,7 +1321,7 @@ namespace TestRvConverter
 		}
 
 		
-		[DllImport("RvConverterDLL.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CharSet = TargetCharSet, CallingConvention = TargetCallingConvention)]
 		static extern void DLL_AssignCallBackFunc([MarshalAs(UnmanagedType.FunctionPtr)] OnRunningProgressHandler pCallBackFunc);
 		
 		/// <summary>
@@ -1335,7 +1335,7 @@ namespace TestRvConverter
 		{
 			DLL_AssignCallBackFunc(pCallBackFunc);
 		}
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_View_Mm2PixelXY(double viewMinX_mm, double viewMinY_mm, double viewMaxX_mm, double viewMaxY_mm,
 		                                              int viewMinX_pixel, int viewMinY_pixel, int viewMaxX_pixel, int viewMaxY_pixel, 
 		                                              double inputMmX, double inputMmY, 
@@ -1359,7 +1359,7 @@ namespace TestRvConverter
 		}
 
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_View_Pixel2MmXY(double viewMinX_mm, double viewMinY_mm, double viewMaxX_mm, double viewMaxY_mm,
 		                                              int viewMinX_pixel, int viewMinY_pixel, int viewMaxX_pixel, int viewMaxY_pixel, 
 		                                              int inputPixelX, int inputPixelY, 
@@ -1382,7 +1382,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_QuickView_UpdateView(double viewMinX_mm, double viewMinY_mm, double viewMaxX_mm, double viewMaxY_mm,
 		                                              int viewMinX_pixel, int viewMinY_pixel, int viewMaxX_pixel, int viewMaxY_pixel, 
 		                                                   IntPtr pReturnView = default(IntPtr));
@@ -1402,7 +1402,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_QuickView_Mm2PixelXY(double inputMmX, double inputMmY, 
 		                                                   ref int outputPixelX, ref int outputPixelY, IntPtr pReturnView = default(IntPtr));
 		
@@ -1422,7 +1422,7 @@ namespace TestRvConverter
 		}
 
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_QuickView_Pixel2MmXY(int inputPixelX, int inputPixelY, 
 		                                                   ref double outputMmX, ref double outputMmY, IntPtr pReturnView = default(IntPtr));
 		
@@ -1436,7 +1436,7 @@ namespace TestRvConverter
 			
 			return (rc == TReturnCode.rcSuccess);
 		}
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetStepRepeatXY0(double oX, double oY, 
 		                                               ref double aStpRptX, ref double aStpRptY, 
 		                                               double datumnX, double datumnY, double ccwRotDeg, bool mirrorX, 
@@ -1459,7 +1459,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_GetReverseStepRepeatXY0(double aStpRptX, double aStpRptY,
 		                                               ref double oX, ref double oY, 
 		                                               double datumnX, double datumnY, double ccwRotDeg, bool mirrorX, 
@@ -1481,7 +1481,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Paint_Home(IntPtr CnvScan0, int CnvRowBytes, int CnvWidth, int CnvHeight, int CnvBitsPerPixel,
 		                                         IntPtr ImgScan0, int ImgRowBytes, int ImgWidth, int ImgHeight, int ImgBitsPerPixel,
 		                                         bool cnvDIBUpWard = true, bool ImgDIBUpWard = true, IntPtr pReturnRastView = default(IntPtr));
@@ -1503,7 +1503,7 @@ namespace TestRvConverter
 			return (rc == TReturnCode.rcSuccess);
 		}
 
-		[DllImport("RvConverterDLL.dll", CallingConvention = CallingConvention.StdCall)]
+		[DllImport(AssemblyName, CallingConvention = TargetCallingConvention)]
 		static extern TReturnCode DLL_Paint_Zoom(int ImgZoomMinX, int ImgZoomMinY, int ImgZoomMaxX, int ImgZoomMaxY, 
 		                                            IntPtr CnvScan0, int CnvRowBytes, int CnvWidth, int CnvHeight, int CnvBitsPerPixel,
 		                                            IntPtr ImgScan0, int ImgRowBytes, int ImgWidth, int ImgHeight, int ImgBitsPerPixel,
